@@ -60,7 +60,7 @@ public class DayliReward : MonoBehaviour
     void Start()
     {
         Main.ins.SetDay();
-        if (PlayerPrefs.GetInt("isFirstStart") == 1)
+        if (PlayerPrefs.GetInt("isFirstStart", 1) == 1)
         {
             SaveDate();
         }
