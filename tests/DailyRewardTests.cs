@@ -75,24 +75,23 @@ public class DailyRewardTests : SceneTest
     [Fact]
     public void ShowRewardRestartsAMissedRunAndOpensOnlyFromTutorialStageThree()
     {
-        SaveStartDate(2);
-        PlayerPrefs.SetInt("OpenedDays0", 1);
-        GlobalData.TutorialStage = 3;
-        Load("Menu");
-        Run(0.6f);
-        Scenes.Find("Dayrewarded").SetActive(false);
-        DayliReward.ins.ShowReward();
+        void ShowRewardAfterDayZero(int daysBack, int stage)
+        {
+            Reset();
+            SaveStartDate(daysBack);
+            PlayerPrefs.SetInt("OpenedDays0", 1);
+            GlobalData.TutorialStage = stage;
+            Load("Menu");
+            Run(0.6f);
+            Scenes.Find("Dayrewarded").SetActive(false);
+            DayliReward.ins.ShowReward();
+        }
+
+        ShowRewardAfterDayZero(2, 3);
         Assert.Equal(DateTime.Today, new DateTime(PlayerPrefs.GetInt("Year"), PlayerPrefs.GetInt("Month"), PlayerPrefs.GetInt("Day")));
         Assert.False(Shown("Dayrewarded"));
 
-        Reset();
-        SaveStartDate(1);
-        PlayerPrefs.SetInt("OpenedDays0", 1);
-        GlobalData.TutorialStage = 2;
-        Load("Menu");
-        Run(0.6f);
-        Scenes.Find("Dayrewarded").SetActive(false);
-        DayliReward.ins.ShowReward();
+        ShowRewardAfterDayZero(1, 2);
         Assert.False(Shown("Dayrewarded"));
         GlobalData.TutorialStage = 3;
         DayliReward.ins.ShowReward();

@@ -51,7 +51,8 @@ namespace UnityEngine
             time += deltaTime;
             frameCount++;
 
-            foreach (var script in Scripts())
+            var scripts = Scripts();
+            foreach (var script in scripts)
             {
                 if (script.gameObject.activeInHierarchy && !script.awoken)
                 {
@@ -59,7 +60,7 @@ namespace UnityEngine
                     Call(script, "Awake");
                 }
             }
-            foreach (var script in Scripts())
+            foreach (var script in scripts)
             {
                 if (script.gameObject.activeInHierarchy && script.enabled && !script.started)
                 {
@@ -67,7 +68,7 @@ namespace UnityEngine
                     Call(script, "Start");
                 }
             }
-            foreach (var script in Scripts())
+            foreach (var script in scripts)
             {
                 if (script.gameObject.activeInHierarchy && script.enabled && script.started)
                 {
