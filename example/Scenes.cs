@@ -1,6 +1,7 @@
 // The host's scenes, built in code in place of the engine's scene files ("Menu" and "Game"; the
 // tutorial scene is not in this code). Art is blank placeholder sprites that carry names.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -68,7 +69,7 @@ public static class Scenes
 
         main.NameInput = Add<InputField>("NameInput", main.StartMainWindow);
         main.FlagSelected = Add<Image>("FlagSelected", main.StartMainWindow);
-        main.AllFalgSprite = new System.Collections.Generic.List<Sprite>();
+        main.AllFalgSprite = new List<Sprite>();
         foreach (var flag in Flags)
         {
             main.AllFalgSprite.Add(Art(flag));
@@ -107,8 +108,9 @@ public static class Scenes
     {
         var map = Add<MapChange>("Map", null);
         map.containerMap = Add<Image>("BigMap", map.gameObject);
-        map.BigMap = Array.ConvertAll(new[] { "spring", "summer", "autumn", "winter" }, Art);
-        foreach (var season in new[] { "spring", "summer", "autumn", "winter" })
+        string[] seasons = { "spring", "summer", "autumn", "winter" };
+        map.BigMap = Array.ConvertAll(seasons, Art);
+        foreach (var season in seasons)
         {
             typeof(MapChange).GetField(season).SetValue(map, new[] { Make(season + "Tree", map.gameObject), Make(season + "Rock", map.gameObject) });
         }
@@ -126,13 +128,14 @@ public static class Scenes
         Add<BoxCollider2D>("Player", null).gameObject.tag = "Player";
 
         var ragdoll = Add<DeadScript>("Ragdoll", null);
-        ragdoll.rBody = Add<Rigidbody2D>("Body", ragdoll.gameObject);
-        ragdoll.Legs = new[] { Add<Rigidbody2D>("LegLeft", ragdoll.gameObject), Add<Rigidbody2D>("LegRight", ragdoll.gameObject) };
-        foreach (var leg in ragdoll.Legs)
+        Rigidbody2D Part(string name)
         {
-            leg.gameObject.AddComponent<BoxCollider2D>();
+            var part = Add<Rigidbody2D>(name, ragdoll.gameObject);
+            part.gameObject.AddComponent<BoxCollider2D>();
+            return part;
         }
-        ragdoll.rBody.gameObject.AddComponent<BoxCollider2D>();
+        ragdoll.rBody = Part("Body");
+        ragdoll.Legs = new[] { Part("LegLeft"), Part("LegRight") };
     }
 
     static GameObject Make(string name, GameObject parent, bool active = true)
