@@ -34,7 +34,7 @@ public class DayliReward : MonoBehaviour
     public Text TimeText;
 
     private DateTime newRewardedTime;
-    private int[] savedTime = new int[4]; //сохраненное время
+    private int[] savedTime = new int[6]; //сохраненное время
     private int countHour;//часов которые осталось ждать
     private int countMinute;
     private int countSecond;
@@ -79,14 +79,14 @@ public class DayliReward : MonoBehaviour
 
         if (isAddTime == 1)
         {
-            // Rebuilt from the saved day of month, but year and month come from now, so a wait
-            // that crosses a month boundary comes back with the current month.
-            newRewardedTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, savedTime[3], savedTime[0], savedTime[1], savedTime[2]);
+            // Rebuilt from the saved date and time, so a wait that crosses a month boundary keeps
+            // its month.
+            newRewardedTime = new DateTime(savedTime[5], savedTime[4], savedTime[3], savedTime[0], savedTime[1], savedTime[2]);
         }
 
-        // The window opens automatically only when today's reward key is still below 1 and the
-        // global first-start flag is not 1.
-        if (PlayerPrefs.GetInt("OpenedDays" + countDay) < 1 && GlobalData.isFirstStart != 1)
+        // The window opens automatically only on days 0 to 6, when today's reward key is still
+        // below 1 and the global first-start flag is not 1.
+        if (countDay <= 6 && PlayerPrefs.GetInt("OpenedDays" + countDay) < 1 && GlobalData.isFirstStart != 1)
         {
             main.OpenDayrewarded(true); //опен окна наград
         }
@@ -160,7 +160,7 @@ public class DayliReward : MonoBehaviour
     }
     /// <summary>
     /// Days past 6 never open the window. If yesterday was not claimed, the start date is moved to
-    /// today, which restarts the seven-day run.
+    /// today and the claims are cleared, which restarts the seven-day run on day 0.
     /// </summary>
     public void ShowReward() // отк окна с наградами
     {
@@ -169,8 +169,14 @@ public class DayliReward : MonoBehaviour
             if (countDay != 0 && OpenedDays[countDay - 1] == 0)
             {
                 SaveDate();
+                countDay = 0;
+                for (int i = 0; i < 7; i++)
+                {
+                    OpenedDays[i] = 0;
+                    PlayerPrefs.SetInt("OpenedDays" + i, 0);
+                }
             }
-            else if (OpenedDays[countDay] == 0 && GlobalData.TutorialStage >= 3)
+            if (OpenedDays[countDay] == 0 && GlobalData.TutorialStage >= 3)
             {
                 RewardWindow.SetActive(true);
             }
@@ -286,6 +292,12 @@ public class DayliReward : MonoBehaviour
 
                     savedTime[3] = newRewardedTime.Day;
                     PlayerPrefs.SetInt("DayReward", savedTime[3]);
+
+                    savedTime[4] = newRewardedTime.Month;
+                    PlayerPrefs.SetInt("MonthReward", savedTime[4]);
+
+                    savedTime[5] = newRewardedTime.Year;
+                    PlayerPrefs.SetInt("YearReward", savedTime[5]);
 
                     isAddTime = 1;
                     PlayerPrefs.SetInt("isAddTime", 1);
@@ -409,6 +421,10 @@ public class DayliReward : MonoBehaviour
         {
             savedTime[3] = PlayerPrefs.GetInt("DayReward");
         }
+
+        // A wait saved without its month and year is taken to end in the current month.
+        savedTime[4] = PlayerPrefs.GetInt("MonthReward", DateTime.Now.Month);
+        savedTime[5] = PlayerPrefs.GetInt("YearReward", DateTime.Now.Year);
 
         if (PlayerPrefs.HasKey("countReward"))
         {

@@ -236,7 +236,7 @@ public class Main : MonoBehaviour
         {
             GlobalData.Diamond = PlayerPrefs.GetInt("Diamond");
         }
-        if (PlayerPrefs.HasKey("numberAvatar"))
+        if (PlayerPrefs.HasKey("AvatarNumber"))
         {
             GlobalData.AvatarNumber = PlayerPrefs.GetInt("AvatarNumber");
         }
@@ -388,7 +388,7 @@ public class Main : MonoBehaviour
     }
 
     /// <summary>
-    /// Once the bar is full, this restarts StartGameCorountine every frame until the scene changes.
+    /// Once the bar is full, this starts StartGameCorountine once and stops the loading.
     /// </summary>
     void LoadingManager()
     {
@@ -398,6 +398,7 @@ public class Main : MonoBehaviour
 
             if (LoadingBar.fillAmount >= 1)
             {
+                isLoading = false;
                 StartCoroutine(StartGameCorountine());
             }
         }

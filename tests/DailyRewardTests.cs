@@ -89,7 +89,10 @@ public class DailyRewardTests : SceneTest
 
         ShowRewardAfterDayZero(2, 3);
         Assert.Equal(DateTime.Today, new DateTime(PlayerPrefs.GetInt("Year"), PlayerPrefs.GetInt("Month"), PlayerPrefs.GetInt("Day")));
-        Assert.False(Shown("Dayrewarded"));
+        Assert.True(Shown("Dayrewarded"));
+        Assert.Equal(0, PlayerPrefs.GetInt("OpenedDays0"));
+        DayliReward.ins.GetReward();
+        Assert.Equal(1, PlayerPrefs.GetInt("ChestCount0"));
 
         ShowRewardAfterDayZero(1, 2);
         Assert.False(Shown("Dayrewarded"));
@@ -100,8 +103,14 @@ public class DailyRewardTests : SceneTest
     }
 
     [Fact]
-    public void AStartDateOverAThousandDaysBackCountsAsDayZero()
+    public void DaysPastSixOpenNothingAndOverAThousandCountAsDayZero()
     {
+        SaveStartDate(7);
+        Load("Menu");
+        Run(0.6f);
+        Assert.False(Shown("Dayrewarded"));
+
+        Reset();
         SaveStartDate(1500);
         Load("Menu");
         DayliReward.ins.GetReward();
@@ -112,12 +121,15 @@ public class DailyRewardTests : SceneTest
     [Fact]
     public void TheTimedChestTurnsReadyAndItsVideoRewardGivesAChestAndStartsALongerWait()
     {
-        // A 5-second wait saved by an earlier run, which ran out at midnight.
+        // A wait saved by an earlier run, which ran out at the end of last month.
+        var end = DateTime.Today.AddDays(-DateTime.Today.Day);
         PlayerPrefs.SetInt("isAddTime", 1);
-        PlayerPrefs.SetInt("Hour", 0);
-        PlayerPrefs.SetInt("Minute", 0);
-        PlayerPrefs.SetInt("Second", 0);
-        PlayerPrefs.SetInt("DayReward", DateTime.Today.Day);
+        PlayerPrefs.SetInt("Hour", 23);
+        PlayerPrefs.SetInt("Minute", 59);
+        PlayerPrefs.SetInt("Second", 59);
+        PlayerPrefs.SetInt("DayReward", end.Day);
+        PlayerPrefs.SetInt("MonthReward", end.Month);
+        PlayerPrefs.SetInt("YearReward", end.Year);
         Load("Menu");
         Scenes.Find("VideoTimerRewardWindow").SetActive(true);
         Run(0.1f);

@@ -13,6 +13,7 @@ public class MenuTests : SceneTest
         PlayerPrefs.SetString("NumberFlag", "ru");
         PlayerPrefs.SetInt("Coin", 120);
         PlayerPrefs.SetInt("Diamond", 7);
+        PlayerPrefs.SetInt("AvatarNumber", 3);
         PlayerPrefs.SetInt("LevelPlayer", 4);
         PlayerPrefs.SetString("ExpPlayer", "0.25");
         PlayerPrefs.SetInt("NoADSPurchaser", 1);
@@ -25,6 +26,7 @@ public class MenuTests : SceneTest
         Assert.Equal(0.25f, Get<Image>("ExpBar").fillAmount);
         Assert.Equal("120", Text("CoinMain"));
         Assert.Equal("7", Text("GemsMain"));
+        Assert.Equal(3, GlobalData.AvatarNumber);
         Assert.False(Shown("NoADSButton"));
         Assert.False(Shown("pifuShipin"));
         Assert.True(Shown("dayrewarded"));
