@@ -45,7 +45,7 @@ public class Main : MonoBehaviour
     /// Flag name chosen on the start screen. It is only committed to GlobalData and PlayerPrefs
     /// when StartMain succeeds.
     /// </summary>
-    private string numberFlag = "us";
+    private string nameFlag = "us";
     private bool isLoading;
     /// <summary>
     /// LoadingBar fills at 0.5 per second in LoadingManager, so an empty bar takes 2 seconds to
@@ -167,8 +167,8 @@ public class Main : MonoBehaviour
     /// </summary>
     void Update()
     {
-        int i = PlayerPrefs.GetInt("dayrewarded");
-        int j = PlayerPrefs.GetInt("pifushipin");
+        int dayRewardedSaved = PlayerPrefs.GetInt("dayrewarded");
+        int pifuShipinSaved = PlayerPrefs.GetInt("pifushipin");
         LoadingManager();
         TextManager();
 
@@ -182,12 +182,12 @@ public class Main : MonoBehaviour
 
         // A stored nonzero "dayrewarded" keeps the day-reward button active, even after it has
         // been hidden elsewhere.
-        if (i != 0)
+        if (dayRewardedSaved != 0)
         {
             dayrewarded.SetActive(true);
         }
 
-        if (j != 0)
+        if (pifuShipinSaved != 0)
         {
             pifuShipin.SetActive(false);
         }
@@ -483,7 +483,7 @@ public class Main : MonoBehaviour
     {
         FlagSelected.sprite = AllFalgSprite.Find(x => x.name == image.sprite.name);
         FlagImageMain.sprite = FlagSelected.sprite;
-        numberFlag = AllFalgSprite.Find(x => x.name == image.sprite.name).name;
+        nameFlag = AllFalgSprite.Find(x => x.name == image.sprite.name).name;
 
         StartCoroutine(SelectFlagCorountine(false));
     }
@@ -597,8 +597,8 @@ public class Main : MonoBehaviour
         PlayerPrefs.SetString("Nickname", NameInput.text);
         NicknameMain.text = GlobalData.Nickname;
 
-        GlobalData.nameFlag = numberFlag;
-        PlayerPrefs.SetString("NumberFlag", numberFlag);
+        GlobalData.nameFlag = nameFlag;
+        PlayerPrefs.SetString("NumberFlag", nameFlag);
 
         BlackPanel.Play("Close");
         yield return new WaitForSeconds(0.5f);
