@@ -69,7 +69,7 @@ public class DayliReward : MonoBehaviour
         currentDate = new DateTime(savedDate[2], savedDate[1], savedDate[0]);
         // countDay is whole days since the saved date and picks both the calendar slot and the
         // OpenedDays key, e.g. saved on the 3rd, now the 5th gives 2.
-        countDay = int.Parse(DateTime.Now.Subtract(currentDate).Days.ToString());
+        countDay = DateTime.Now.Subtract(currentDate).Days;
 
         // A result above 1000 is taken to be a bad saved date and resets the calendar to day 0.
         if (countDay > 1000)
@@ -259,9 +259,9 @@ public class DayliReward : MonoBehaviour
             // The TimeSpan parts are negative while the target lies ahead, so the sign is flipped.
             // Hours omits whole days, so a 20-hour wait reads correctly but anything longer would
             // not.
-            countHour = - int.Parse(DateTime.Now.Subtract(newRewardedTime).Hours.ToString());
-            countMinute = - int.Parse(DateTime.Now.Subtract(newRewardedTime).Minutes.ToString());
-            countSecond = - int.Parse(DateTime.Now.Subtract(newRewardedTime).Seconds.ToString());
+            countHour = -DateTime.Now.Subtract(newRewardedTime).Hours;
+            countMinute = -DateTime.Now.Subtract(newRewardedTime).Minutes;
+            countSecond = -DateTime.Now.Subtract(newRewardedTime).Seconds;
 
             isReadyOpenChest = isWaitRewarded == 1;
 
